@@ -10,8 +10,9 @@ namespace UnityEngine {
 		public const float frameTime = 0.02f;
 		public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action> ();
 		public static readonly List<GameObject> objects = new List<GameObject> ();
-		static readonly List<(float due, int frame, Action action)> timers = new List<(float, int, Action)> ();
-		static float gameTime, fixedSteps;
+		static readonly List<(double due, int frame, Action action)> timers = new List<(double, int, Action)> ();
+		static double gameTime;
+		static float fixedSteps;
 		static int frame;
 
 		public static void Load (string name) {
