@@ -10,6 +10,7 @@ public class MusicManager : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+		isDead = false;
 		// A stored "haveSound" of 0, or no stored value at all, means sound is on; any other value
 		// mutes.
 		if (PlayerPrefs.GetInt ("haveSound", 0) == 0) {
@@ -74,8 +75,6 @@ public class MusicManager : MonoBehaviour {
 
 	
 	public void deathSound () {
-			// The flag is static, so it survives scene loads; nothing in this file sets it back to
-			// false.
 			MusicManager.isDead = true;
 			// Looping is turned off even when muted, so the death clip plays once whenever it is
 			// started.

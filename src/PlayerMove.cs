@@ -84,8 +84,6 @@ public class PlayerMove : MonoBehaviour {
 								fsMove = new Vector3(transform.position.x + speedMove,-15.82f + 39.2f*(timeUp) - 5*(timeUp)*(timeUp),transform.position.z + speed );
 								transform.position = Vector3.MoveTowards(transform.position,fsMove,0.055f*speed/Time.timeScale);
 						} else {
-								// Maxtransform is never cleared after a landing, so the fall
-								// starts from the first jump's peak on every later jump.
 								if(Maxtransform == 0) {
 										Maxtransform = transform.position.y;
 										Debug.Log("Maxtransform : " + Maxtransform);
@@ -98,6 +96,7 @@ public class PlayerMove : MonoBehaviour {
 										transform.position = new Vector3(transform.position.x,-15.82f,transform.position.z);
 										timeUp = 0;
 										timeDown = 0;
+										Maxtransform = 0;
 										transform.GetComponent<PlayerController>().isJump = false;
 								}
 								

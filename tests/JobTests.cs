@@ -270,4 +270,32 @@ public class JobTests {
 		Play (1);
 		Assert.True (wagon.eulerAngles.y > 0);
 	}
+
+	[Fact]
+	public void RetryAfterCrashStillRewindsEngineClip () {
+		Load ("PlayScene");
+		CrashIntoBarrier ();
+		Press ("btnRetry");
+		Play (700);
+		Assert.Equal ("motoRun", Music.clip.name);
+		Assert.InRange (Music.time, 1, 13.5f);
+	}
+
+	[Fact]
+	public void LaterJumpNeverClimbsDuringItsFall () {
+		Load ("PlayScene");
+		PlayerController controller = Find ("Player").GetComponent<PlayerController> ();
+		Play (300, 0, 0, () => controller.isJump);
+		Play (600, 0, 0, () => !controller.isJump);
+		Time.timeScale = 6;
+		Find ("Brige").transform.position = Bike.position + new Vector3 (0, 0, 20);
+		Play (5, 0, 0, () => controller.isJump);
+		Play (45);
+		for (int i = 0; i < 100 && controller.isJump; i++) {
+			float last = Bike.position.y;
+			Play (1);
+			Assert.True (Bike.position.y <= last || !controller.isJump, "climbed from " + last + " to " + Bike.position.y);
+		}
+		Assert.False (controller.isJump);
+	}
 }
