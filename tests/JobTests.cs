@@ -187,6 +187,7 @@ public class JobTests {
 		Play (210);
 		Assert.Equal (score, Find ("txtHighScores").GetComponent<Text> ().text);
 		Assert.Equal (score, PlayerPrefs.GetInt ("HighScores", 0).ToString ());
+		Assert.Equal (saved + 10, DataManager.coins);
 	}
 
 	[Fact]
@@ -266,6 +267,7 @@ public class JobTests {
 		Play (50);
 		Transform wagon = Find ("Wagon").transform, endPoint = Find ("Locomotive").transform.FindChild ("EndPoint");
 		Assert.InRange (wagon.position.z - endPoint.position.z, -1, 1);
+		Assert.True (endPoint.position.z > 230);
 		Find ("Locomotive").transform.position = Find ("Locomotive").transform.position + new Vector3 (5, 0, 0);
 		Play (1);
 		Assert.True (wagon.eulerAngles.y > 0);
