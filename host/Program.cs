@@ -30,6 +30,8 @@ static string Of (GameObject gameObject, Func<GameObject, object> show) => gameO
 
 static string Xyz (Vector3 v) => v.x.ToString ("0.0") + "," + v.y.ToString ("0.0") + "," + v.z.ToString ("0.0");
 
+static string Label (GameObject gameOver, string name) => gameOver.transform.FindChild ("GameOverBg").FindChild (name).GetComponent<Text> ().text;
+
 static string Status () {
 	GameObject player = Get ("Player");
 	GameObject bar = Enumerable.Range (1, 5).Select (i => Get ("SpeedBar" + i)).FirstOrDefault (b => b != null && b.activeSelf);
@@ -50,7 +52,7 @@ static string Status () {
 		+ " cam=" + Of (player, o => Xyz (Camera.main.transform.position - o.transform.position))
 		+ " music=" + (music.clip == null ? "-" : music.clip.name) + ":" + (music.isPlaying ? "playing" : music.isPaused ? "paused" : "stopped") + ":" + music.time.ToString ("0.0")
 		+ " train=" + Of (Get ("Wagon"), o => o.transform.position.z.ToString ("0.0") + "," + o.transform.eulerAngles.y.ToString ("0.0"))
-		+ " over=" + (gameOver != null && gameOver.activeSelf ? gameOver.transform.FindChild ("GameOverBg").FindChild ("txtScores").GetComponent<Text> ().text + "/" + gameOver.transform.FindChild ("GameOverBg").FindChild ("txtHighScores").GetComponent<Text> ().text : "-")
+		+ " over=" + Of (gameOver != null && gameOver.activeSelf ? gameOver : null, o => Label (o, "txtScores") + "/" + Label (o, "txtHighScores"))
 		+ " saved=" + DataManager.coins
 		+ " ads=" + Of (Get ("GameServices"), o => o.GetComponent<AdmobService> ().interstitials);
 }
