@@ -115,6 +115,9 @@ public class PlayerController : MonoBehaviour {
 	}
 
 	private void Death () {
+		if (this.isDeath) {
+			return;
+		}
 		MusicManager.isDead = true;
 		// The order matters: isDead is set before deathSound, and PlayerMove is disabled so the
 		// drift in Update takes over movement.
