@@ -43,7 +43,7 @@ public class UIManager : MonoBehaviour {
 			objSpeedCount = GameObject.Find ("SpeedCount");
 
 		//tutorial value
-		if(PlayerPrefs.GetInt ("iTutorial",1) == 0) {
+		if(PlayerPrefs.GetInt ("iTutorial",0) == 0) {
 				isTutorial = true;
 		} else {
 				isTutorial = false;

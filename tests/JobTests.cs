@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -159,6 +160,13 @@ public class JobTests {
 		Load ("PlayScene");
 		Play (1);
 		Assert.False (Find ("Tutorial").activeSelf);
+
+		// A first launch, with nothing stored, shows the tutorial.
+		Process host = Process.Start (new ProcessStartInfo ("dotnet", typeof (Scenes).Assembly.Location) { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true });
+		host.StandardInput.WriteLine ("1 0 1");
+		host.StandardInput.Close ();
+		Assert.Contains (" ui=PlayUI+Tut1 ", host.StandardOutput.ReadToEnd ());
+		host.WaitForExit ();
 	}
 
 	[Fact]
