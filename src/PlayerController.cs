@@ -126,7 +126,7 @@ public class PlayerController : MonoBehaviour {
 		base.transform.GetComponent<PlayerMove> ().enabled = false;
 		GameObject.Find ("Empty").transform.position = base.transform.position;
 		GameObject.Find ("Empty").transform.localRotation = base.transform.localRotation;
-		Transform transform = base.transform.FindChild ("Human");
+		Transform human = base.transform.FindChild ("Human");
 		base.transform.GetComponent<Animator> ().SetBool ("IsDeath", true);
 		this.isDeath = true;
 		base.StartCoroutine (Camera.main.transform.GetComponent<CameraFollow> ().Shake ());
@@ -136,7 +136,7 @@ public class PlayerController : MonoBehaviour {
 			// The rider is moved under "Empty", which was placed at the bike, so its own death
 			// animation plays apart from the bike.
 			base.transform.FindChild ("Human").parent = GameObject.Find ("Empty").transform;
-			transform.GetComponent<Animator> ().enabled = true;
+			human.GetComponent<Animator> ().enabled = true;
 		}
 	}
 }
