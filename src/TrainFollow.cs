@@ -25,12 +25,12 @@ public class TrainFollow : MonoBehaviour {
 			Vector3 direction = posTarget - this.transform.FindChild("EndPoint").position;
 				Debug.Log(direction);
 
-			float j = 0f;
+			float yaw = 0f;
 			if(direction.x != 0) {
 					// Yaw from the x/z offset, in degrees; z of 0 gives an infinite ratio, which
 					// Atan turns into ±90.
-					j = Mathf.Atan(direction.x/direction.z)*180/3.14f;
+					yaw = Mathf.Atan(direction.x/direction.z)*180/3.14f;
 			}
-			transform.eulerAngles = new Vector3(0,j,0);
+			transform.eulerAngles = new Vector3(0,yaw,0);
 	}
 }
